@@ -11,7 +11,7 @@ public class Rotator : MonoBehaviour {
     }
 
     /// <summary>
-    /// Axis.z rotates around Vector3.right and Axis.x around Vector3.forward. Scaling by deltaTime
+    /// Axis.x rotates around Vector3.right and Axis.z around Vector3.forward. Scaling by deltaTime
     /// makes angle a per-second rate.
     /// </summary>
     private void Update() {
@@ -19,10 +19,10 @@ public class Rotator : MonoBehaviour {
             transform.RotateAround(Vector3.up, angle * Time.deltaTime);
         }
         if (currentAxis == Axis.z) {
-            transform.RotateAround(Vector3.right, angle * Time.deltaTime);
+            transform.RotateAround(Vector3.forward, angle * Time.deltaTime);
         }
         if (currentAxis == Axis.x) {
-            transform.RotateAround(Vector3.forward, angle * Time.deltaTime);
+            transform.RotateAround(Vector3.right, angle * Time.deltaTime);
         }
     }
 

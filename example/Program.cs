@@ -52,7 +52,8 @@ public static class Program
             {
                 Vector3 p = root.transform.position;
                 Slider slider = root.GetComponent<Slider>();
-                Console.WriteLine(FormattableString.Invariant($"  {root.name} {p.x:F1}, {p.y:F1}{(slider ? $" slider {slider.value:0.#}" : "")}"));
+                string value = slider ? FormattableString.Invariant($" slider {slider.value:0.#}") : "";
+                Console.WriteLine(FormattableString.Invariant($"  {root.name} {p.x:F1}, {p.y:F1}") + value);
             }
         }
     }

@@ -92,17 +92,7 @@ namespace UnityEngine
         /// <summary>
         /// The project's layer collision matrix: colliders on these two layers never meet.
         /// </summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore)
-            {
-                _ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-            }
-            else
-            {
-                _ignored.Remove((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-            }
-        }
+        public static void IgnoreLayerCollision(int layer1, int layer2) => _ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         /// <summary>
         /// True when the segment meets the box of an active collider on a layer in the mask.

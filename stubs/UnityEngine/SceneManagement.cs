@@ -54,7 +54,7 @@ namespace UnityEngine.SceneManagement
             sceneLoaded?.Invoke(_active, LoadSceneMode.Single);
             if (!first)
             {
-                foreach (Behaviour behaviour in Engine.Behaviours().Where(b => b.gameObject.activeInHierarchy))
+                foreach (Behaviour behaviour in Engine.Behaviours())
                 {
                     Engine.Send(behaviour, "OnLevelWasLoaded", _active.buildIndex);
                 }

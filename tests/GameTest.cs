@@ -40,7 +40,7 @@ public abstract class GameTest
     protected static T Find<T>() where T : Component => Object.FindObjectOfType<T>();
 
     /// <summary>
-    /// The level with the hero past its start delay.
+    /// Loads the scene and runs it past the hero's start delay.
     /// </summary>
     protected static PlayerController Play(string scene)
     {

@@ -100,7 +100,7 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) =>
             Colliders().Any(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Crosses(start, end, c));
 
-        internal static IEnumerable<Collider> Colliders() =>
+        internal static List<Collider> Colliders() =>
             Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
 
         private static bool Crosses(Vector3 start, Vector3 end, Collider collider)
@@ -135,7 +135,7 @@ namespace UnityEngine
             {
                 body.transform.position += body.velocity * Time.deltaTime;
             }
-            List<Collider> colliders = Colliders().ToList();
+            List<Collider> colliders = Colliders();
             var touching = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)

@@ -124,7 +124,6 @@ public static class Scenes
         Boss boss = body.AddComponent<Boss>();
         boss.enabled = false;
         boss.rigi = body.AddComponent<Rigidbody>();
-        boss.moveSpeed = 600f;
         boss.slider = Make("BossHealth", Vector3.zero).AddComponent<Slider>();
         boss.bulletImage = Make("BulletCooldown", Vector3.zero).AddComponent<Image>();
         boss.minion1Image = Make("Minion1Cooldown", Vector3.zero).AddComponent<Image>();
@@ -176,7 +175,7 @@ public static class Scenes
         hero.horizontalAxis = "Horizontal";
         hero.jumpInput = "Jump";
         hero.shootInput = "Fire1";
-        hero.moveSpeed = 300f;
+        hero.moveSpeed = 5f;
         hero.gravity = -0.5f;
         hero.maxHitPoints = hero.currentHitPoints = 100f;
         hero.jumpSound = Sound("JumpSound", 0.3f);

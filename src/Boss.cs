@@ -110,7 +110,7 @@ public class Boss : MonoBehaviour {
 
         // Caps combined input at unit length. Both axes at 1 give about 0.707 each.
         moveVector.Normalize();
-        moveVector *= moveSpeed * Time.deltaTime;
+        moveVector *= moveSpeed;
         rigi.velocity = moveVector;
 
         // A cooldown restarts only when the action actually fires.
@@ -218,7 +218,7 @@ public class Boss : MonoBehaviour {
         if (Vector3.Distance(currentTransform.position, transform.position) > 0.1f) {
             moveVector = currentTransform.position - transform.position;
             moveVector.Normalize();
-            moveVector *= moveSpeed * Time.deltaTime;
+            moveVector *= moveSpeed;
         }
         else {
             moveVector = Vector3.zero;

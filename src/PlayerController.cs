@@ -152,9 +152,12 @@ public class PlayerController : MonoBehaviour
         if (Input.GetButtonDown(jumpInput))
         {
             AddJumpForce();
-            // Idle leaves only through a jump; walking off a ledge while idle never enters fall,
-            // because idle does not check _grounded.
             _stateSystem.ChangeState(_jump);
+        }
+        else if (!_grounded)
+        {
+            // Walking off a ledge turns idle into a fall, so only the double jump is left in the air.
+            _stateSystem.ChangeState(_fall);
         }
 
         if (Input.GetButtonDown(shootInput))
@@ -241,15 +244,15 @@ public class PlayerController : MonoBehaviour
         if (_stunned)
         {
             Flicker();
-            // While stunned the horizontal speed is the knockback value alone, not multiplied by
-            // deltaTime like normal walking, and the facing stays unchanged.
+            // While stunned the horizontal speed is the knockback value alone, and the facing stays
+            // unchanged.
             _moveVector.x = currentKnockBack;
             return;
         }
 
         //Bewegung        
         if (!blockInput)
-            movement.x = Input.GetAxis(horizontalAxis) * Time.deltaTime * moveSpeed;
+            movement.x = Input.GetAxis(horizontalAxis) * moveSpeed;
 
         _moveVector.x = movement.x;
 

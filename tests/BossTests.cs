@@ -60,6 +60,7 @@ public class BossTests : GameTest
         Engine.Run(0.5f);
         Assert.True(boss.transform.position.x > 18f && boss.transform.position.y < 2.5f);
         Assert.True(boss.transform.forward.x > 0.99f);
+        Assert.Equal(boss.moveSpeed, boss.rigi.velocity.magnitude, 2);
         Input.SetAxis("BossHorizontal2", 0f);
         Input.SetAxis("BossVertical", 0f);
         Press("BossFire");
@@ -89,6 +90,7 @@ public class BossTests : GameTest
         float distance = Vector3.Distance(boss.transform.position, boss.currentTransform.position);
         Engine.Run(0.2f);
         Assert.True(Vector3.Distance(boss.transform.position, boss.currentTransform.position) < distance);
+        Assert.Equal(boss.moveSpeed, boss.rigi.velocity.magnitude, 2);
     }
 
     [Fact]

@@ -13,6 +13,7 @@ public class HeroTests : GameTest
         Assert.Equal(0f, hero.transform.position.x);
         Engine.Run(0.5f);
         Assert.InRange(hero.transform.position.x, 2f, 3f);
+        Assert.Equal(hero.moveSpeed, hero._moveVector.x);
         Input.SetAxis("Horizontal", -1f);
         Engine.Frame();
         Assert.True(hero.model.transform.forward.x < -0.99f);
@@ -49,6 +50,18 @@ public class HeroTests : GameTest
         Engine.Run(0.1f);
         Press("Jump");
         Assert.Equal(hero.jumpForce + hero.gravity, hero.verticalAcceleration, 2);
+        Engine.Run(2f);
+
+        // Walking off the crate is a fall, which leaves only the double jump.
+        hero.transform.position = new Vector3(16f, 2.1f);
+        Input.SetAxis("Horizontal", 1f);
+        Engine.Run(0.25f);
+        Input.SetAxis("Horizontal", 0f);
+        Assert.True(hero.animator.GetBool("Fall"));
+        Press("Jump");
+        Engine.Run(0.1f);
+        Press("Jump");
+        Assert.True(hero.verticalAcceleration < hero.jumpForce - 1f);
     }
 
     [Fact]

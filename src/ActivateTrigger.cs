@@ -14,8 +14,8 @@ public class ActivateTrigger : MonoBehaviour {
     /// Runs on every enable, so re-enabling this trigger hides the listed objects again.
     /// </summary>
     private void OnEnable() {
-        foreach (GameObject u in objects) {
-            u.SetActive(false);
+        foreach (GameObject obj in objects) {
+            obj.SetActive(false);
         }
     }
 
@@ -23,8 +23,8 @@ public class ActivateTrigger : MonoBehaviour {
     /// Any collider fires this. Destroying itself afterwards makes the reveal one-shot.
     /// </summary>
     private void OnTriggerEnter(Collider other) {
-        foreach (GameObject u in objects) {
-            u.SetActive(true);
+        foreach (GameObject obj in objects) {
+            obj.SetActive(true);
         }
         Destroy(gameObject);
     }

@@ -132,8 +132,8 @@ public class Boss : MonoBehaviour {
     /// There is no dead check here. Death() guards itself, so later hits only lower hitpoints and
     /// play the hit sound.
     /// </summary>
-    public void ApplyDamage(float val) {
-        currentHitpoints -= val;
+    public void ApplyDamage(float damage) {
+        currentHitpoints -= damage;
         slider.value = currentHitpoints;
         Instantiate(hittedSound, transform.position, Quaternion.identity);
         if (currentHitpoints <= 0f) {
@@ -149,8 +149,8 @@ public class Boss : MonoBehaviour {
         isDead = true;
         // Deactivates every object tagged Enemy in the scene, not only minions this boss spawned.
         GameObject[] minions = GameObject.FindGameObjectsWithTag("Enemy");
-        foreach (GameObject u in minions) {
-            u.SetActive(false);
+        foreach (GameObject minion in minions) {
+            minion.SetActive(false);
         }
         // Explosion and model hide follow after 3 s, and the treasure appears 3 s later, 6 s after
         // death.

@@ -19,10 +19,10 @@ public class Enemy : MonoBehaviour {
     private void UpdateRunner() {
     }
 
-    public void ApplyDamage(float val) {
+    public void ApplyDamage(float damage) {
         // hittedSound is spawned without a null check, unlike the death prefabs.
         Instantiate(hittedSound, transform.position, Quaternion.identity);
-        hitpoints -= val;
+        hitpoints -= damage;
         if (hitpoints <= 0) {
             Death();
         }

@@ -40,11 +40,11 @@ public class Game : MonoBehaviour {
         if (useCheckpoint) {
             player.transform.position = startVector;
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject u in enemies) {
+            foreach (GameObject enemy in enemies) {
                 // Only enemies strictly left of the checkpoint (lower x) are disabled; one at the
                 // same x stays.
-                if (u.transform.position.x < startVector.x) {
-                    u.SetActive(false);
+                if (enemy.transform.position.x < startVector.x) {
+                    enemy.SetActive(false);
                 }
             }
         }
@@ -66,9 +66,9 @@ public class Game : MonoBehaviour {
         if (useCheckpoint) {
             player.transform.position = startVector;
             GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (GameObject u in enemies) {
-                if (u.transform.position.x < startVector.x) {
-                    u.SetActive(false);
+            foreach (GameObject enemy in enemies) {
+                if (enemy.transform.position.x < startVector.x) {
+                    enemy.SetActive(false);
                 }
             }
         }

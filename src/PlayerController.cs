@@ -319,7 +319,7 @@ public class PlayerController : MonoBehaviour
         Instantiate(shootSound, transform.position, Quaternion.identity);
         Instantiate(projectile, projectileStartPoint.transform.position, projectileStartPoint.transform.rotation);
     }
-    public void GetStunned(float val)
+    public void GetStunned(float knockBack)
     {
         // A new hit during the stun window is ignored, which gives brief invulnerability.
         if (_stunned) 
@@ -334,13 +334,13 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        currentKnockBack = val;
+        currentKnockBack = knockBack;
         // Every hit pops the hero upward by the size of the knockback, whichever way it pushes.
-        verticalAcceleration += Mathf.Abs(val);
+        verticalAcceleration += Mathf.Abs(knockBack);
         _stunned = true;
         StartCoroutine(StunCorroutine());
     }
-    public void ApplyDamage(float val)
+    public void ApplyDamage(float damage)
     {
         // Projectile calls ApplyDamage before GetStunned, so the hit that starts a stun is still
         // counted.
@@ -350,7 +350,7 @@ public class PlayerController : MonoBehaviour
         }
 
         Instantiate(hittedSound, transform.position, Quaternion.identity);
-        currentHitPoints -= val;
+        currentHitPoints -= damage;
 
         if (currentHitPoints <= 0)
         {

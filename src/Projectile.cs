@@ -41,7 +41,7 @@ public class Projectile : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {        
         Enemy enemy = other.GetComponent<Enemy>();
-        PlayerController pc = other.GetComponent<PlayerController>();
+        PlayerController player = other.GetComponent<PlayerController>();
         Boss boss = other.GetComponent<Boss>();
         if (enemy)
         {
@@ -53,12 +53,12 @@ public class Projectile : MonoBehaviour
             boss.ApplyDamage(damage);
         }
 
-        if (pc)
+        if (player)
         {
-            pc.ApplyDamage(damage);
+            player.ApplyDamage(damage);
             // Pushes the hero away from the shot along x, with a fixed strength of 7.5.
-            float val = Mathf.Sign(pc.transform.position.x - transform.position.x) * knockBackForce;
-            pc.GetStunned(val);
+            float knockBack = Mathf.Sign(player.transform.position.x - transform.position.x) * knockBackForce;
+            player.GetStunned(knockBack);
         }
 
         if (particles)

@@ -178,10 +178,10 @@ public class Boss : MonoBehaviour {
         Instantiate(bossExplosion, transform.position, Quaternion.identity);
         Instantiate(deathSound, transform.position, Quaternion.identity);
         model.SetActive(false);
-        StartCoroutine(BackToStarScreen());
+        StartCoroutine(ShowTreasure());
     }
 
-    private IEnumerator BackToStarScreen() {
+    private IEnumerator ShowTreasure() {
         yield return new WaitForSeconds(3f);
         trasure.SetActive(true);
     }

@@ -42,15 +42,14 @@ public class StartScreen : MonoBehaviour
         _delayTimer = Mathf.Clamp(_delayTimer - Time.deltaTime, 0, moveDelay);
         if (_delayTimer == 0)
         {
-            // A positive axis steps toward quit, a negative one toward start, whatever the method
-            // names say.
+            // A positive axis steps toward quit, a negative one toward start.
             if (Input.GetAxis(moveAxis) > 0)
             {
-                MoveLeft();
+                MoveToNext();
             }
             if (Input.GetAxis(moveAxis) < 0)
             {
-                MoveRight();
+                MoveToPrevious();
             }
         }
     }
@@ -87,8 +86,8 @@ public class StartScreen : MonoBehaviour
         Application.Quit();
     }
 
-    //Selector bewegen eine Position nach links
-    private void MoveLeft()
+    //Selector bewegen eine Position weiter
+    private void MoveToNext()
     {
         _delayTimer = moveDelay;
         // The order is startGame, credits, quit; quit is the end and plays no sound.
@@ -110,8 +109,8 @@ public class StartScreen : MonoBehaviour
         }
     }
 
-    //Selector bewegen eine Position nach rechts
-    private void MoveRight()
+    //Selector bewegen eine Position zurück
+    private void MoveToPrevious()
     {
         _delayTimer = moveDelay;
         // startGame is the other end of the menu, so nothing changes there.
